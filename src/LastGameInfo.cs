@@ -165,6 +165,7 @@ namespace HuntShowdownStatsTracker.Lib
         /// same order. A missing flag attribute throws on the bool cast. The built list is not
         /// cached, so every read makes new Boss objects.
         /// </summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public virtual List<Boss> Bosses {
             get 
             {
@@ -188,6 +189,7 @@ namespace HuntShowdownStatsTracker.Lib
         }
         
         private List<MissionAccoladeEntry>? accolades;
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public virtual List<MissionAccoladeEntry>? Accolades
         {
             get
@@ -213,6 +215,7 @@ namespace HuntShowdownStatsTracker.Lib
         
                 
         private List<MissionBagEntry> entries;
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public virtual List<MissionBagEntry>? Entries { 
             get 
             {
@@ -314,6 +317,7 @@ namespace HuntShowdownStatsTracker.Lib
         /// Built once from the attributes and then cached. Players are added by team number and
         /// player index.
         /// </summary>
+        [JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public virtual List<Team>? Teams { 
             get 
             {
