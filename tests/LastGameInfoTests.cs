@@ -15,7 +15,7 @@ namespace HuntShowdownStatsTracker.Tests
         /// <summary>
         /// Writes the sample with one piece of text replaced to a temporary file and loads it.
         /// </summary>
-        internal static LastGameInfo LoadChanged(string oldText, string newText)
+        private static LastGameInfo LoadChanged(string oldText, string newText)
         {
             var path = Path.GetTempFileName();
             try
