@@ -350,7 +350,7 @@ namespace HuntShowdownStatsTracker.Lib
 
         /// <summary>
         /// Reads with FileShare.ReadWrite so the file can be read while another process still
-        /// writes to it. Failures are retried up to 11 more times with no delay.
+        /// writes to it. Failures are retried with no delay, and the eleventh failure is thrown.
         /// </summary>
         public static LastGameInfo Load(string filepath)
         {
@@ -374,6 +374,10 @@ namespace HuntShowdownStatsTracker.Lib
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.Message);
+                    if (count >= 10)
+                    {
+                        throw;
+                    }
                 }
                 if (retry)
                 {

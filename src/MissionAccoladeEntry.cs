@@ -26,7 +26,7 @@ namespace HuntShowdownStatsTracker.Lib
         public int HunterXP { get; set; }
         public int Weighting { get; set; }
         public int XP { get; set; }
-        [JsonIgnore]
+        [Newtonsoft.Json.JsonIgnore]
         public virtual LastGameInfo LastGameInfo { get; set; }
 
         public MissionAccoladeEntry()

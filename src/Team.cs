@@ -1,4 +1,4 @@
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace HuntShowdownStatsTracker.Lib
 {
@@ -21,8 +21,8 @@ namespace HuntShowdownStatsTracker.Lib
 
         }
         /// <summary>
-        /// Only System.Text.Json honours this ignore. Newtonsoft serialization depends on its
-        /// ReferenceLoopHandling setting instead.
+        /// This Newtonsoft ignore keeps the back-reference to the match out of serialization, which
+        /// avoids a reference loop.
         /// </summary>
         [JsonIgnore]
         public virtual LastGameInfo LastGameInfo { get; set; }

@@ -10,7 +10,6 @@ namespace HuntShowdownStatsTracker.Tests
     public class LastGameInfoTests
     {
         private static readonly string Sample = Path.Combine(AppContext.BaseDirectory, "attributes.xml");
-        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore };
 
         /// <summary>
         /// Writes the sample with one piece of text replaced to a temporary file and loads it.
@@ -36,7 +35,7 @@ namespace HuntShowdownStatsTracker.Tests
         {
             var info = LastGameInfo.Load(Sample);
 
-            var stored = JsonConvert.SerializeObject(info, Settings);
+            var stored = JsonConvert.SerializeObject(info);
             Assert.Contains("MissionBagNumTeams", stored);
             Assert.DoesNotContain("UnlockRank", stored);
             Assert.Equal(info.ID, LastGameInfo.Load(Sample).ID);
@@ -128,7 +127,7 @@ namespace HuntShowdownStatsTracker.Tests
         public void SetValuesAndStoredCopiesReplaceTheParsedOnes()
         {
             var info = LastGameInfo.Load(Sample);
-            var copy = JsonConvert.DeserializeObject<LastGameInfo>(JsonConvert.SerializeObject(info, Settings), Settings)!;
+            var copy = JsonConvert.DeserializeObject<LastGameInfo>(JsonConvert.SerializeObject(info))!;
 
             Assert.Equal(info.ID, copy.ID);
             Assert.Equal(new[] { 2, 2, 2, 4 }, new[] { copy.Teams!.Count, copy.Accolades!.Count, copy.Entries!.Count, copy.Events.Count });
