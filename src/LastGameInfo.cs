@@ -174,7 +174,7 @@ namespace HuntShowdownStatsTracker.Lib
                     return this.bosses;
                 }
                 var bossList = new List<Boss>();
-                for (int x = 0; x < 4; x++) {
+                for (int x = 0; x < this.bossnames.Length; x++) {
                     if((bool)Attributes[$"MissionBagBoss_{x}"])
                     {
                         bossList.Add(new Boss { Name = this.bossnames[x] });
