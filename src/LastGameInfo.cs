@@ -71,14 +71,14 @@ namespace HuntShowdownStatsTracker.Lib
         }
         [JsonIgnore]
         public string SteamProfileID { get; set; }
-        private int? numberofTeams;
+        private int? numberOfTeams;
         public int? NumberOfTeams { 
             get {
                 // A missing attribute returns null, and the implicit int conversion then throws.
-                return numberofTeams ?? this.Attributes["MissionBagNumTeams"];
+                return numberOfTeams ?? this.Attributes["MissionBagNumTeams"];
             }
             set { 
-                numberofTeams = value;
+                numberOfTeams = value;
             }
         }
         private int? numberOfAccolades;
@@ -159,9 +159,9 @@ namespace HuntShowdownStatsTracker.Lib
         }
 
         private List<Boss>? bosses;
-        private string[] bossnames = new string[] { "Butcher", "Spider", "Assassin", "Scrapbeak" };
+        private string[] bossNames = new string[] { "Butcher", "Spider", "Assassin", "Scrapbeak" };
         /// <summary>
-        /// Flag index 0 to 3 maps to the matching entry in bossnames, so the two must stay in the
+        /// Flag index 0 to 3 maps to the matching entry in bossNames, so the two must stay in the
         /// same order. A missing flag attribute throws on the bool cast. The built list is not
         /// cached, so every read makes new Boss objects.
         /// </summary>
@@ -174,10 +174,10 @@ namespace HuntShowdownStatsTracker.Lib
                     return this.bosses;
                 }
                 var bossList = new List<Boss>();
-                for (int x = 0; x < this.bossnames.Length; x++) {
+                for (int x = 0; x < this.bossNames.Length; x++) {
                     if((bool)Attributes[$"MissionBagBoss_{x}"])
                     {
-                        bossList.Add(new Boss { Name = this.bossnames[x] });
+                        bossList.Add(new Boss { Name = this.bossNames[x] });
                     }
                 }
                 return bossList;
