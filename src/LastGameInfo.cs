@@ -395,7 +395,7 @@ namespace HuntShowdownStatsTracker.Lib
             // collection each time.
             info.Attributes.Items = info.Attributes.Items.Where(a => a.Name.StartsWith("Mission", StringComparison.InvariantCultureIgnoreCase)).ToList();
             var settings = new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore };
-            var s = JsonConvert.SerializeObject(info, settings);
+            JsonConvert.SerializeObject(info, settings);
             using (var md5 = MD5.Create())
             {
                 // The ID comes only from the event timestamps followed by the bloodline names, so
